@@ -1,0 +1,16 @@
+using UnityEngine;
+using System;
+
+
+/// <summary>
+/// Numeric values are explicit; keep them stable.
+/// </summary>
+[Serializable]
+public enum CharacterState
+{
+	Idle = 0,
+	Walking = 1,
+	Trotting = 2,
+	Running = 3,
+	Jumping = 4,
+}

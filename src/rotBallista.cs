@@ -1,0 +1,84 @@
+using UnityEngine;
+
+public class rotBallista : MonoBehaviour
+{
+
+    public Vector3 absEuler;
+    public Vector3 absEulerOrig;
+    public float rad;
+    public Vector2 mousePosLast;
+    public Camera cam;
+    public bool down;
+    public bool hdown;
+
+    public rotBallista()
+    {
+        // Ballista grab radius in screen pixels, larger than the archer's 80.
+        rad = 250;
+    }
+
+    void Start()
+    {
+        absEuler = transform.eulerAngles;
+        absEulerOrig = absEuler;
+    }
+
+    // Update is called once per frame
+    void LateUpdate()
+    {
+        Vector3 p = cam.WorldToScreenPoint(transform.position);
+        Vector2 camPos;
+        camPos.x = p.x;
+        camPos.y = p.y;
+        Vector2 mods = Vector2.zero;
+        Vector2 deltMouse = Vector2.zero;
+        hdown = false;
+        if (Input.touchCount > 0)
+        {
+            Touch aBug = Input.GetTouch(0);
+            if (aBug.phase == TouchPhase.Moved)
+            {
+                deltMouse = 0.2f * Input.GetTouch(0).deltaPosition;
+            }
+            mods = aBug.position - camPos;
+            hdown = true;
+        }
+        else
+        {
+            if (Input.GetMouseButton(0))
+            {
+                mods = (Vector2)(Input.mousePosition - (Vector3)camPos);
+                deltMouse = (Vector2)(0.3f * (Input.mousePosition - (Vector3)mousePosLast));
+                hdown = true;
+            }
+            mousePosLast = Input.mousePosition;
+        }
+
+        float rr = mods.magnitude;
+        if (!hdown)
+        {
+            down = false;
+        }
+        if (hdown || down)
+        {
+            // Same grab rule as the archer: start within rad, then keep control until release.
+            if (rr < rad || down)
+            {
+                down = true;
+                absEuler.y += deltMouse.x;
+                absEuler.z += deltMouse.y;
+                // The angles are applied before being clamped, so a clamped value takes effect on
+                // the next frame.
+                transform.eulerAngles = absEuler;
+
+                // Yaw is held within 111 degrees either way of the start; pitch on z runs from 20
+                // below to 50 above it.
+                if (absEuler.y < absEulerOrig.y - 111) absEuler.y = absEulerOrig.y - 111;
+                if (absEuler.y > absEulerOrig.y + 111) absEuler.y = absEulerOrig.y + 111;
+
+                if (absEuler.z < absEulerOrig.z - 20) absEuler.z = absEulerOrig.z - 20;
+                if (absEuler.z > absEulerOrig.z + 50) absEuler.z = absEulerOrig.z + 50;
+            }
+        }
+    }
+}
