@@ -30,6 +30,33 @@ public abstract class Play
 		return cam;
 	}
 
+	// A hand-held arrow, bolt or rock: a child with a renderer and a disabled script.
+	protected static MonoBehaviour Template(Transform holder)
+	{
+		var template = Add<ballistaRot>(0, 1, 0, "arrow");
+		template.enabled = false;
+		template.gameObject.tag = "arrowFired";
+		template.gameObject.AddComponent<Renderer>();
+		template.transform.parent = holder;
+		return template;
+	}
+
+	protected static MonoBehaviour Enemy(float x, float z, string tag = "enemy")
+	{
+		var enemy = Add<RandomCharacterBase>(x, 0, z);
+		enemy.gameObject.tag = tag;
+		return enemy;
+	}
+
+	// A rock prefab, out of the scene, with a disabled script.
+	protected static MonoBehaviour Rock()
+	{
+		var rock = Add<ballistaRot>(name: "rock");
+		rock.enabled = false;
+		Engine.Prefab(rock.gameObject);
+		return rock;
+	}
+
 	// The mouse rests at a screen point (y from the bottom) for a frame, then presses for a frame.
 	protected static void Click(float x, float y)
 	{
