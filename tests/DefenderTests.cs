@@ -190,9 +190,8 @@ public class DefenderTests : Play
 		Assert.Equal("NPS_Warr_right_blow", blows.playing);
 		Near(90, warrior.transform.eulerAngles.y);
 		enemy.transform.position = new Vector3(2, 0, 0);
-		Run(2);
-		Assert.True(warrior.enabled);
-		Run(1);
+		Run(3);
+		Assert.Equal(11, warrior.enemiesIkilled);
 		Assert.Equal("NPS_Warr_dying_belt", blows.playing);
 		Assert.False(warrior.enabled || item.enabled);
 		Run(1);

@@ -119,7 +119,8 @@ public class LevelTests : Play
 		Collider wall = Ground(-105, 0, -60, 200, 400, 400);
 		Frame();
 		Click(314, 64);
-		wall.gameObject.layer = 9;
+		wall.enabled = false;
+		Ground(0, -1, 0, 400, 2, 400).gameObject.layer = 9;
 		Click(314, 64);
 		Assert.Null(GameObject.Find("warrior(Clone)"));
 		Assert.Equal(40, level.coinsLeft);
@@ -225,7 +226,7 @@ public class LevelTests : Play
 	[Fact]
 	public void L6_wave_progress_panel_lists_the_coming_waves()
 	{
-		Waves(5, 60, 120);
+		Waves(3, 5, 60, 120);
 		Level();
 		Frame();
 		Run(21);
@@ -233,13 +234,13 @@ public class LevelTests : Play
 		Assert.True(Drew("Waves: 1"));
 		Run(1.5f);
 		Click(39, 693);
-		Assert.True(Drew("Wave 1 [") && Drew("Wave 2 [") && !Drew("Wave 3 ["));
-		Near(250, GUI.drawn.Find(d => d.text == "w2").rect.x);
+		Assert.True(Drew("Wave 2 [") && Drew("Wave 3 [") && !Drew("Wave 1 [") && !Drew("Wave 4 ["));
+		Near(250, GUI.drawn.Find(d => d.text == "w3").rect.x);
 		Click(39, 693);
 		Frame();
-		Assert.False(Drew("Wave 1 ["));
+		Assert.False(Drew("Wave 2 ["));
 		Run(3);
-		Assert.True(Drew("Waves: 2"));
+		Assert.True(Drew("Waves: 3"));
 	}
 
 	[Fact]

@@ -54,7 +54,7 @@ public class MenuTests : Play
 		Assert.Equal(1f, PlayerPrefs.GetFloat("volume"));
 		Near(new Vector3(0, 1.6f, -0.4f), gui.startColliders[0].position);
 		Assert.Equal(-1, gui.mode);
-		Near(0.03f, gui.angle);
+		Near(0.03f, gui.angle, 0.001f);
 		Near(0.2f * new Vector3(77, 33, 0), gui.transform.position);
 		Near(new Vector3(-77, -33, 0).normalized, gui.transform.forward);
 		Click(5, 5);

@@ -115,6 +115,7 @@ public class WorldTests : Play
 		Arrow(0);
 		Run(101);
 		Assert.True(kept.died && kept && kept.skeleton);
+		Assert.Equal(1, PlayerPrefs.GetInt("coinsLeft"));
 		Assert.False(other);
 	}
 
