@@ -26,6 +26,20 @@ public class DefenderTests : Play
 
 	static int Fired() { return GameObject.FindGameObjectsWithTag("arrowFired").Length - 1; }
 
+	// The loading state shows the held arrow; a second of the shot state clones it once, with its script
+	// enabled, and hides the held one.
+	static void Shoots(Animator avatar, MonoBehaviour held, string loading, string shot)
+	{
+		avatar.Play(loading);
+		Frame();
+		Assert.True(held.renderer.enabled);
+		avatar.Play(shot);
+		Run(1);
+		Assert.Equal(1, Fired());
+		Assert.True(GameObject.Find("arrow(Clone)").GetComponent<ballistaRot>().enabled);
+		Assert.False(held.renderer.enabled);
+	}
+
 	[Fact]
 	public void U1_archer_turns_when_grabbed_and_walks_while_pressed()
 	{
@@ -73,15 +87,8 @@ public class DefenderTests : Play
 		Run(2.2f);
 		Near(45, archer.transform.eulerAngles.y);
 		Near(new Vector3(10, -1, 10).normalized, archer.spineMatch.forward);
-		avatar.Play("ARCH_ready_arrow_fromBack");
-		Frame();
-		Assert.True(archer.arrowRen.renderer.enabled);
-		avatar.Play("ARCH_aim");
-		Run(1);
-		Assert.Equal(1, Fired());
-		Assert.True(GameObject.Find("arrow(Clone)").GetComponent<ballistaRot>().enabled);
+		Shoots(avatar, archer.arrowRen, "ARCH_ready_arrow_fromBack", "ARCH_aim");
 		Assert.Equal(1, PlayerPrefs.GetInt("arrows"));
-		Assert.False(archer.arrowRen.renderer.enabled);
 		Assert.True(Private<AudioSource>(archer, "shootMusic").isPlaying);
 		avatar.Play("ARCH_walk");
 		Frame();
@@ -133,14 +140,7 @@ public class DefenderTests : Play
 		Enemy(0, 80);
 		Run(5.1f);
 		Near(new Vector3(0, -1, 80).normalized, ballista.spineMatch.forward);
-		avatar.Play("Ballista_Loaded");
-		Frame();
-		Assert.True(ballista.arrowRen.renderer.enabled);
-		avatar.Play("Ballista_shot");
-		Run(1);
-		Assert.Equal(1, Fired());
-		Assert.True(GameObject.Find("arrow(Clone)").GetComponent<ballistaRot>().enabled);
-		Assert.False(ballista.arrowRen.renderer.enabled);
+		Shoots(avatar, ballista.arrowRen, "Ballista_Loaded", "Ballista_shot");
 	}
 
 	[Fact]
