@@ -308,7 +308,7 @@ public class LevelTests : Play
 		return item;
 	}
 
-	// Presses dx pixels right of the item and holds for two more frames.
+	// Presses dx pixels right of the item and holds for two more frames, still held.
 	static void Hold(Camera eye, wallItem item, float dx)
 	{
 		Vector3 p = eye.WorldToScreenPoint(item.transform.position);
@@ -316,7 +316,6 @@ public class LevelTests : Play
 		Input.held[0] = true;
 		Frame();
 		Frame();
-		Input.Release();
 	}
 
 	[Fact]
@@ -326,17 +325,14 @@ public class LevelTests : Play
 		Camera eye = Eye(0, 20, -20);
 		wallItem item = Item(0);
 		Frame();
-		Vector3 p = eye.WorldToScreenPoint(Vector3.zero);
-		Click(p.x + 50, p.y);
-		Input.held[0] = true;
-		Frame();
-		Frame();
+		Hold(eye, item, 50);
 		Assert.Same(item, wallItem.selectedItem);
 		Assert.Same(item.materialOutlined, item.myrenderer.sharedMaterial);
 		Assert.Same(item.transform, item.panel.parent);
 		Near(new Vector3(2, 2, 2), item.panel.localScale);
 		Near(-6, item.panel.position.y);
 		Input.Release();
+		Vector3 p = eye.WorldToScreenPoint(Vector3.zero);
 		Click(p.x + 70, p.y);
 		Assert.NotSame(item.materialOutlined, item.myrenderer.sharedMaterial);
 		Assert.False(item.panel);
@@ -351,6 +347,7 @@ public class LevelTests : Play
 		Frame();
 		Hold(eye, b, 50);
 		Assert.True(b.panel);
+		Input.Release();
 		Hold(eye, b, -24);
 		Assert.Same(a.materialOutlined, a.myrenderer.sharedMaterial);
 		Assert.NotSame(b.materialOutlined, b.myrenderer.sharedMaterial);
