@@ -753,6 +753,7 @@ public class MyCamera : MonoBehaviour {
 	 	 	 else
 			{
 				touchDeltaRot = 0;
+				touchDeltaZoom = 0;
 				
 			}
 			

@@ -63,10 +63,10 @@ public class matchPosRot3 : MonoBehaviour {
 		for (var i = 0; i < j; i++) {
 			var direction = transform.position - arrowsFired[i].position;
 			var dist = direction.magnitude;
-			// Dies within 1.5 units of any threat. coinsLeft rises only on the first hit and is
-			// capped at 100. enemiesKilled and the coin spawn repeat for every threat in range on
-			// each step until the script is disabled.
-			if( dist < 1.5f) {
+			// Dies once, within 1.5 units of any threat. coinsLeft rises on that death and is capped
+			// at 100; enemiesKilled and the coin spawn count it once, however many threats stay in
+			// range.
+			if( dist < 1.5f && !died) {
 				
 				skeleton.animation.enabled = true;
 				skeleton.animation.CrossFade("die", 0.2f);

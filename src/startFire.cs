@@ -28,14 +28,15 @@ public class startFire : MonoBehaviour
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
             {
                 float dist = Vector3.Distance(transform.position, enemy.transform.position);
-                // The first enemy within 8 units starts a fire and disables the script; the rest
-                // of the loop still runs, so several enemies close at once each add castle damage.
+                // The first enemy within 8 units starts a fire and disables the script; the loop
+                // stops there, so several enemies close at once add castle damage only once.
                 if (dist < 8)
                 {
                     if (fireRef)
                         Instantiate(fireRef, transform.position, Quaternion.identity);
                     PlayerPrefs.SetInt("castleDamage", PlayerPrefs.GetInt("castleDamage") + 1);
                     this.enabled = false;
+                    break;
                 }
             }
 

@@ -159,8 +159,8 @@ public class LevelTests : Play
 		Input.held[2] = true;
 		Input.mousePosition = new Vector3(680, 400);
 		Frame();
-		Frame();
 		Input.Release();
+		Frame();
 		Near(18, MyCamera.gzoom);
 		Near(30, level.height);
 		Near(level.targetPosition + new Vector3(18 * Mathf.Cos(level.angle), 30, 18 * Mathf.Sin(level.angle)), level.transform.position);

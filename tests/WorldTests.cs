@@ -108,14 +108,17 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void E2_the_first_guy_is_kept_and_another_live_one_goes_after_100_s()
+	public void E2_the_first_guy_is_kept_and_counted_once_and_another_live_one_goes_after_100_s()
 	{
 		matchPosRot3 kept = Skeleton(true), other = Skeleton();
 		other.transform.position = new Vector3(50, 0, 0);
 		Arrow(0);
 		Run(101);
 		Assert.True(kept.died && kept && kept.skeleton);
+		Near(0.85f, kept.skeleton.position.y);
 		Assert.Equal(1, PlayerPrefs.GetInt("coinsLeft"));
+		Assert.Equal(1, PlayerPrefs.GetInt("enemiesKilled"));
+		Assert.Null(GameObject.Find("coin(Clone)"));
 		Assert.False(other);
 	}
 
@@ -134,17 +137,18 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void C1_an_enemy_within_8_starts_one_fire_and_a_point_of_damage()
+	public void C1_enemies_within_8_start_one_fire_and_a_point_of_damage()
 	{
 		var fire = Add<startFire>(0, 0, 5);
-		fire.fireRef = Engine.Prefab(new GameObject("fire")).transform;
-		MonoBehaviour enemy = Enemy(0, 20);
+		fire.fireRef = Engine.Prefab(new GameObject("fire") { tag = "fire" }).transform;
+		MonoBehaviour enemy = Enemy(0, 20), other = Enemy(0, 20);
 		Frame();
 		enemy.transform.position = new Vector3(0, 0, 10);
+		other.transform.position = new Vector3(0, 0, 12);
 		Run(2.9f);
-		Assert.Null(GameObject.Find("fire(Clone)"));
+		Assert.Empty(GameObject.FindGameObjectsWithTag("fire"));
 		Run(0.2f);
-		Near(new Vector3(0, 0, 5), GameObject.Find("fire(Clone)").transform.position);
+		Near(new Vector3(0, 0, 5), Assert.Single(GameObject.FindGameObjectsWithTag("fire")).transform.position);
 		Assert.Equal(1, PlayerPrefs.GetInt("castleDamage"));
 		Assert.False(fire.enabled);
 	}
