@@ -69,11 +69,11 @@ static class Program
 		Input.Release();
 	}
 
-	// A menu button: its rect is centred on its transform's screen point, read as a GUI point.
+	// A menu button: its rect is centred on its transform's screen point.
 	static void Tap(Transform button)
 	{
 		Vector3 p = menu.cam.WorldToScreenPoint(button.position);
-		Click(p.x, Screen.height - p.y);
+		Click(p.x, p.y);
 	}
 
 	static Transform At(Vector3 position, string name = "") { var t = new GameObject(name).transform; t.position = position; return t; }

@@ -568,7 +568,7 @@ public class MyCamera : MonoBehaviour {
 			if (Input.touchCount > 0)
 			if (Mathf.Abs(Input.GetTouch(0).position.x - Screen.width/2) > 300 || Mathf.Abs(Input.GetTouch(0).position.y - Screen.height/2) > 350) mode = 0;
 			if (Input.GetMouseButton(0))
-			if (Mathf.Abs(Input.mousePosition.x - Screen.width/2) > 200 || Mathf.Abs(Input.mousePosition.y - Screen.height/2) > 200) mode = 0; 
+			if (Mathf.Abs(Input.mousePosition.x - Screen.width/2) > 300 || Mathf.Abs(Input.mousePosition.y - Screen.height/2) > 350) mode = 0; 
 		}
 		
 		else if (mode == 10)
@@ -611,6 +611,7 @@ public class MyCamera : MonoBehaviour {
         if (Input.touchCount > 0)
         {
 			enemyCam = 0;
+			touchDeltaPosition = Vector2.zero;
 			var touch = Input.GetTouch(0);
 			
 			// 1 finger touch
@@ -689,7 +690,7 @@ public class MyCamera : MonoBehaviour {
 			}
 			
 			// rotate
-		    if (Input.touchCount == 2 && touch.phase == TouchPhase.Moved) 
+		    if (Input.touchCount == 2 && (touch.phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)) 
 			{
 				// Rotation follows only while one finger is nearly still (moved under 7 pixels)
 				// and the other moves.

@@ -125,6 +125,7 @@ public class MyGuiCamera : MonoBehaviour {
 			hVolumeSliderValue = PlayerPrefs.GetFloat("volume");
 			selectionGridInt = PlayerPrefs.GetInt("difficulty");
 		}
+		backgroundMusic.volume = hVolumeSliderValue;
 	}
 	
 	public void OnGUI() {
@@ -158,7 +159,7 @@ public class MyGuiCamera : MonoBehaviour {
 			}
 
 			pos = cam.WorldToScreenPoint(guiStartBtn.position);
-			if(GUI.Button(new Rect(pos.x-160,pos.y-150,320,300),"",styleMedCenGreen)) {
+			if(GUI.Button(new Rect(pos.x-160,Screen.height - (pos.y+150),320,300),"",styleMedCenGreen)) {
 				mode = 1;
 				mode1Time = Time.time;
 			}
@@ -186,14 +187,14 @@ public class MyGuiCamera : MonoBehaviour {
 		} else if(mode==1) {
 			
 			Vector3 pos = cam.WorldToScreenPoint(guiPickBtn.position);
-			if(GUI.Button(new Rect(pos.x-150*offset,pos.y-100*offset,300*offset,200*offset),"",styleMedCenGreen)) {
+			if(GUI.Button(new Rect(pos.x-150*offset,Screen.height - (pos.y+100*offset),300*offset,200*offset),"",styleMedCenGreen)) {
 				if(level==0) Application.LoadLevel("Nav2");
 				if(level==1) Application.LoadLevel("Nav2Pentagon");
 				if(level==2) Application.LoadLevel("Nav2Mtn");
 			}
 			
 			pos = cam.WorldToScreenPoint(guiPickLeftBtn.position);
-			if(GUI.Button(new Rect(pos.x-60*offset,pos.y-50*offset,120*offset,100*offset),"",styleMedCenGreen)) {
+			if(GUI.Button(new Rect(pos.x-60*offset,Screen.height - (pos.y+50*offset),120*offset,100*offset),"",styleMedCenGreen)) {
 				// level wraps through 0..2 in both directions. pickTextures, pickString0 and
 				// pickString1 need at least three entries each.
 				level--;
@@ -204,7 +205,7 @@ public class MyGuiCamera : MonoBehaviour {
 			}
 			
 			pos = cam.WorldToScreenPoint(guiPickRightBtn.position);
-			if(GUI.Button(new Rect(pos.x-60*offset,pos.y-50*offset,120*offset,100*offset),"",styleMedCenGreen)) {
+			if(GUI.Button(new Rect(pos.x-60*offset,Screen.height - (pos.y+50*offset),120*offset,100*offset),"",styleMedCenGreen)) {
 				level = (level+1)%3;
 				pickMaterial.mainTexture = pickTextures[level];
 				pickTexts0.text = pickString0[level];
@@ -252,6 +253,7 @@ public class MyGuiCamera : MonoBehaviour {
 			// Volume and difficulty reach PlayerPrefs only through this button.
 			if(GUI.Button(new Rect(Screen.width/4-100,Screen.height/4-100,200,70),"")) {
 				PlayerPrefs.SetFloat("volume",hVolumeSliderValue);
+				backgroundMusic.volume = hVolumeSliderValue;
 				PlayerPrefs.SetInt("difficulty",selectionGridInt);
 				PlayerPrefs.Save();
 				mode = 0;

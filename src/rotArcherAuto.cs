@@ -130,14 +130,15 @@ public class rotArcherAuto : MonoBehaviour
         }
 
         // closed is recomputed every frame, though closest only changes on the 5 second refresh,
-        // so the death check tracks enemies that move in between.
+        // so the death check tracks enemies that move in between; a slot whose enemy was
+        // destroyed since the refresh is passed over.
         for (int idx = 0; idx < enemies.Length; idx++)
         {
             if (enemies[idx])
             {
                 dist = (transform.position - enemies[idx].position).magnitude;
             }
-            if (dist >= closed) continue;
+            if (!enemies[idx] || dist >= closed) continue;
             closed = dist;
         }
 
@@ -163,7 +164,7 @@ public class rotArcherAuto : MonoBehaviour
         lookTo.y = transform.position.y;
 
         transform.LookAt(lookTo, Vector3.up);
-        Quaternion.Slerp(q, transform.rotation, 0.95f);
+        transform.rotation = Quaternion.Slerp(q, transform.rotation, 0.95f);
         spineLookAt.LookAt(enemies[closest], Vector3.up);
         spineMatch.rotation = spineLookAtChild.rotation;
 

@@ -67,10 +67,6 @@ public class rotBallista : MonoBehaviour
                 down = true;
                 absEuler.y += deltMouse.x;
                 absEuler.z += deltMouse.y;
-                // The angles are applied before being clamped, so a clamped value takes effect on
-                // the next frame.
-                transform.eulerAngles = absEuler;
-
                 // Yaw is held within 111 degrees either way of the start; pitch on z runs from 20
                 // below to 50 above it.
                 if (absEuler.y < absEulerOrig.y - 111) absEuler.y = absEulerOrig.y - 111;
@@ -78,6 +74,7 @@ public class rotBallista : MonoBehaviour
 
                 if (absEuler.z < absEulerOrig.z - 20) absEuler.z = absEulerOrig.z - 20;
                 if (absEuler.z > absEulerOrig.z + 50) absEuler.z = absEulerOrig.z + 50;
+                transform.eulerAngles = absEuler;
             }
         }
     }

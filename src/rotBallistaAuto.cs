@@ -85,8 +85,9 @@ public class rotBallistaAuto : MonoBehaviour
         }
 
 
-        // enemies[closest] is used without a bounds or null check, so this expects at least one
-        // enemy to exist.
+        // With no enemy found, or the target destroyed since the refresh, it neither aims nor
+        // shoots.
+        if (closest >= enemies.Length || !enemies[closest]) return;
         spineLookAt.LookAt(enemies[closest], Vector3.up);
         spineMatch.rotation = spineLookAtChild.rotation;
 

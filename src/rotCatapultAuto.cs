@@ -79,8 +79,9 @@ public class rotCatapultAuto : MonoBehaviour
             }
             lastUpdate = Time.time;
         }
-        // With no siege engine found, the catapult goes idle until the next refresh.
-        if (closest < 0)
+        // With no siege engine found, or the target destroyed since, the catapult goes idle until
+        // the next refresh.
+        if (closest < 0 || !enemies[closest])
         {
             avatar.SetFloat("Speed", (float)0, 0.1f, Time.deltaTime);
             return;

@@ -107,7 +107,7 @@ public class rotWarriorAuto : MonoBehaviour
             PlayerPrefs.SetInt("soldiersKilled", PlayerPrefs.GetInt("soldiersKilled") + 1);
             dieMusic.Play();
         }
-        else if (closed < 3)
+        else if (closed < 3 && enemies[closest])
         {
             Quaternion q;
             q = transform.rotation;
@@ -116,7 +116,7 @@ public class rotWarriorAuto : MonoBehaviour
             lookTo.y = transform.position.y;
 
             transform.LookAt(lookTo, Vector3.up);
-            Quaternion.Slerp(q, transform.rotation, 0.95f);
+            transform.rotation = Quaternion.Slerp(q, transform.rotation, 0.95f);
 
             this.animation.CrossFade("NPS_Warr_right_blow");
         }

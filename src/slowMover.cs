@@ -95,6 +95,7 @@ public class slowMover : MonoBehaviour
             // The heading is switched to the next waypoint in the same frame, with no stalled
             // frame in between.
             delta = path[onIdx].position - transform.position;
+            delta.y = 0;
         }
 
         Vector3 dir;

@@ -109,9 +109,6 @@ public class wallItem : MonoBehaviour {
 				if (Input.touchCount > 1 || Input.GetMouseButton(1)){ // rotate if right btn, not dragging
 					absEuler.y += deltaT.x;
 					absEuler.z += deltaT.y;
-					// The angles are applied before clamping, so one frame can exceed the limits;
-					// the clamped value applies next frame.
-					transform.eulerAngles = absEuler;
 					
 					if (absEuler.y < absEulerOrig.y - 111)
 						absEuler.y = absEulerOrig.y - 111;
@@ -123,6 +120,7 @@ public class wallItem : MonoBehaviour {
 						absEuler.z = absEulerOrig.z - 20;
 					if (absEuler.z > absEulerOrig.z + 50)
 						absEuler.z = absEulerOrig.z + 50;
+					transform.eulerAngles = absEuler;
 				}
 			}
 		}

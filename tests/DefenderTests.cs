@@ -61,7 +61,7 @@ public class DefenderTests : Play
 	}
 
 	[Fact]
-	public void U2_ballista_turns_and_tilts_within_limits_from_the_next_frame()
+	public void U2_ballista_turns_and_tilts_within_limits()
 	{
 		var ballista = Add<rotBallista>();
 		ballista.cam = Eye(0, 20, -20);
@@ -69,8 +69,6 @@ public class DefenderTests : Play
 		Drag(ballista.cam.WorldToScreenPoint(Vector3.zero) + new Vector3(240, 0), 100, 50);
 		Near(new Vector3(0, 30, 15), ballista.transform.eulerAngles);
 		Input.mousePosition = Input.mousePosition + new Vector3(500, 500);
-		Frame();
-		Near(new Vector3(0, 180, 165), ballista.transform.eulerAngles);
 		Frame();
 		Near(new Vector3(0, 111, 50), ballista.transform.eulerAngles);
 	}
@@ -104,9 +102,12 @@ public class DefenderTests : Play
 	{
 		rotArcherAuto archer = Archer();
 		Enemy(10, 10).enabled = false;
-		Enemy(-30, 0);
+		var target = Enemy(-30, 0);
 		Run(5.1f);
 		Near(270, archer.transform.eulerAngles.y);
+		Object.Destroy(target.gameObject);
+		Run(0.1f);
+		Assert.Equal(0, archer.damage);
 	}
 
 	[Fact]
@@ -141,6 +142,11 @@ public class DefenderTests : Play
 		Run(5.1f);
 		Near(new Vector3(0, -1, 80).normalized, ballista.spineMatch.forward);
 		Shoots(avatar, ballista.arrowRen, "Ballista_Loaded", "Ballista_shot");
+		var log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy")) Object.Destroy(enemy);
+		Run(5);
+		Assert.Equal("", log.ToString());
 	}
 
 	[Fact]

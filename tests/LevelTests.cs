@@ -175,7 +175,11 @@ public class LevelTests : Play
 	{
 		Level();
 		Frame();
-		Input.touches.Add(new UnityEngine.Touch { position = new Vector2(400, 400), phase = TouchPhase.Moved });
+		Input.touches.Add(new UnityEngine.Touch { position = new Vector2(400, 400), deltaPosition = new Vector2(50, 0), phase = TouchPhase.Moved });
+		Frame();
+		Input.touches[0] = new UnityEngine.Touch { position = new Vector2(400, 400), phase = TouchPhase.Stationary };
+		Frame();
+		Near(-12, level.targetPosition.x, 0.05f);
 		Input.touches.Add(new UnityEngine.Touch { position = new Vector2(500, 400), phase = TouchPhase.Began });
 		Frame();
 		Input.touches[1] = new UnityEngine.Touch { position = new Vector2(600, 400), deltaPosition = new Vector2(100, 0), phase = TouchPhase.Moved };
@@ -367,9 +371,6 @@ public class LevelTests : Play
 		Near(new Vector3(5, 0, 3), item.transform.position, 0.05f);
 		Input.held[1] = true;
 		Input.mousePosition = q + new Vector3(500, 500);
-		Frame();
-		Near(150, item.transform.eulerAngles.y, 0.1f);
-		Near(150, item.transform.eulerAngles.z, 0.1f);
 		Frame();
 		Near(111, item.transform.eulerAngles.y, 0.1f);
 		Near(50, item.transform.eulerAngles.z, 0.1f);

@@ -15,11 +15,11 @@ public class MenuTests : Play
 		gui.follow0 = At(0, 0, 0);
 		Transform f = At(0, 0, 0);
 		gui.follow = new[] { f, f, f, f, f, f };
-		gui.guiStartBtn = gui.guiStartBtn1 = gui.guiStartBtn2 = gui.guiPickBtn = At(0, 0, 0);
-		gui.guiStartBtn0 = At(0, 3, 0);
+		gui.guiStartBtn1 = gui.guiStartBtn2 = At(0, 0, 0);
+		gui.guiStartBtn = gui.guiStartBtn0 = gui.guiPickBtn = At(0, 3, 0);
 		gui.guiStartBtn3 = gui.guiPickBackBtn = At(0, -3, 0);
-		gui.guiPickLeftBtn = At(3, 0, 0);
-		gui.guiPickRightBtn = At(-3, 0, 0);
+		gui.guiPickLeftBtn = At(3, 2, 0);
+		gui.guiPickRightBtn = At(-3, 2, 0);
 		gui.startColliders = new[] { Add<Collider>(0, 0, 0).transform };
 		gui.startClothPrefabRef = Engine.Prefab(new GameObject("cloth")).transform;
 		gui.pickMaterial = new Material();
