@@ -142,10 +142,12 @@ public class DefenderTests : Play
 		Run(5.1f);
 		Near(new Vector3(0, -1, 80).normalized, ballista.spineMatch.forward);
 		Shoots(avatar, ballista.arrowRen, "Ballista_Loaded", "Ballista_shot");
+		System.IO.TextWriter output = System.Console.Out;
 		var log = new System.IO.StringWriter();
 		System.Console.SetOut(log);
 		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy")) Object.Destroy(enemy);
 		Run(5);
+		System.Console.SetOut(output);
 		Assert.Equal("", log.ToString());
 	}
 
