@@ -331,7 +331,7 @@ public class MyCamera : MonoBehaviour {
 					if (d < 8) fromWave = n;
 				}
 
-				int q = 1;
+				int row = 1;
 				for (int n = fromWave; n <= PlayerPrefs.GetInt("waves"); n++)
 				{
 					float d = PlayerPrefs.GetFloat("wavesDist"+n);
@@ -346,15 +346,15 @@ public class MyCamera : MonoBehaviour {
 					
 					
 					
-					GUI.Label ( new Rect(80*sc,65*sc + (50*sc)*(q-1),50*sc,50*sc),"Wave " + n + " [",styleSmall);
+					GUI.Label ( new Rect(80*sc,65*sc + (50*sc)*(row-1),50*sc,50*sc),"Wave " + n + " [",styleSmall);
 					
-					GUI.Label ( new Rect(370*sc,65*sc + (50*sc)*(q-1),50*sc,50*sc),"]",styleSmall);
+					GUI.Label ( new Rect(370*sc,65*sc + (50*sc)*(row-1),50*sc,50*sc),"]",styleSmall);
 					
 					// waveIcon is indexed by wave number minus one, so it needs at least as many
 					// entries as the "waves" count.
-					GUI.Label ( new Rect(150*sc + d*200*sc,30*sc + (50*sc)*(q-1),45*sc,90*sc),waveIcon[n - 1]);	
+					GUI.Label ( new Rect(150*sc + d*200*sc,30*sc + (50*sc)*(row-1),45*sc,90*sc),waveIcon[n - 1]);	
 				
-					q++;
+					row++;
 				}
 			
 				
@@ -428,29 +428,29 @@ public class MyCamera : MonoBehaviour {
 				GUI.DrawTexture(new Rect(0.1f*Screen.width,0.25f*Screen.height,0.8f*Screen.width,0.5f*Screen.height),black);
 				GUI.color = oldC;
 				
-				string s = "Defend your village against invading skeleton   armies!                                         Place your warriors, archers, catapults,        crossbows, and trebuchet on the castle ramparts to fend off the attackers. ";    
+				string intro = "Defend your village against invading skeleton   armies!                                         Place your warriors, archers, catapults,        crossbows, and trebuchet on the castle ramparts to fend off the attackers. ";    
 			
 				
-				int k = 0;	
+				int lineStart = 0;	
 				int len = 0;
 				// The intro text types out at 20 characters per second, starting 5 s after start.
 				// len stops one short of the string length.
 				len = (int)(20*(Time.time - (startTime + 5)));
-				if (len >= s.Length-1) len = s.Length-1;	
-				// The typed text is cut into 48-character rows, e.g. 100 typed characters give
-				// rows of 48, 48 and 4. The loop ends once the row end reaches len.
+				if (len >= intro.Length-1) len = intro.Length-1;	
+				// The typed text is cut into 48-character lines, e.g. 100 typed characters give
+				// lines of 48, 48 and 4. The loop ends once the line end reaches len.
 				for (int n = 0; n< 1000; n++)
 				{
-					int k2 = len; 
-					if (k2 > k + 48) k2 = k + 48;
+					int lineEnd = len; 
+					if (lineEnd > lineStart + 48) lineEnd = lineStart + 48;
 						
-					string s2 =  s.Substring(k,k2-k);
+					string line =  intro.Substring(lineStart,lineEnd-lineStart);
 					
-					float xx = 1;
-					if (Screen.width >1600) xx = 1.7f;
-					GUI.Label ( new Rect(Screen.width*0.18f,0.3f*Screen.height + 60*n*xx,  Screen.width*0.76f, 0.32f*Screen.height),s2,styleMedCenRegular);
-					k = k2;
-					if (k >= len) break;
+					float lineSpacing = 1;
+					if (Screen.width >1600) lineSpacing = 1.7f;
+					GUI.Label ( new Rect(Screen.width*0.18f,0.3f*Screen.height + 60*n*lineSpacing,  Screen.width*0.76f, 0.32f*Screen.height),line,styleMedCenRegular);
+					lineStart = lineEnd;
+					if (lineStart >= len) break;
 				}
 			}
 			
@@ -593,11 +593,11 @@ public class MyCamera : MonoBehaviour {
 		
 		// Other code can raise "coinsLeft" in PlayerPrefs; coins are pulled in only when that
 		// value is higher, and the coin sound plays once per increase.
-		int cl = PlayerPrefs.GetInt("coinsLeft");
-		if (cl > coinsLeft) 
+		int storedCoins = PlayerPrefs.GetInt("coinsLeft");
+		if (storedCoins > coinsLeft) 
 		{
 			coinMusic.Play();
-			coinsLeft = cl;
+			coinsLeft = storedCoins;
 		}
 	
 		// While wallItem.selectedItem is set, all camera input below is skipped for the frame; the

@@ -24,15 +24,15 @@ public class matchPosRot3 : MonoBehaviour {
 	public void LateUpdate () {
 		if(!lateInit) {
 			lateInit = true;
-			var rand3 = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
+			var character = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
 			// A character without firstGuy is destroyed after 100 s even if it is still alive.
-			if(!rand3.firstGuy) Destroy(gameObject,100);
+			if(!character.firstGuy) Destroy(gameObject,100);
 		}
 		
 		// After death the pose copy stops, so the skeleton's die animation is not overwritten.
 		if(died) {
-			var rand = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
-			if(!rand.firstGuy) {
+			var character = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
+			if(!character.firstGuy) {
 				Destroy(gameObject,10);
 				enabled = false;
 			}
@@ -50,8 +50,8 @@ public class matchPosRot3 : MonoBehaviour {
 			if(j>=50) { break; }
 		}
 		for (var f = 0; j < 50 && f < GameObject.FindGameObjectsWithTag("warrior").Length; f++) {
-			var rotWarriorAutoI = GameObject.FindGameObjectsWithTag("warrior")[f].GetComponent(typeof(rotWarriorAuto)) as rotWarriorAuto;
-			if(rotWarriorAutoI && rotWarriorAutoI.enabled) {
+			var warrior = GameObject.FindGameObjectsWithTag("warrior")[f].GetComponent(typeof(rotWarriorAuto)) as rotWarriorAuto;
+			if(warrior && warrior.enabled) {
 				arrowsFired[j] = GameObject.FindGameObjectsWithTag("warrior")[f].transform;
 				j++;
 				if(j>=50) { break; }
@@ -77,15 +77,15 @@ public class matchPosRot3 : MonoBehaviour {
 				Vector3 skeletonPos = skeleton.transform.position;
 				skeletonPos.y -= 0.15f;
 				skeleton.transform.position = skeletonPos;
-				var rand2 = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
-				if(!rand2.firstGuy) Destroy(skeleton.gameObject,10);
+				var character = GetComponent(typeof(RandomCharacterBase)) as RandomCharacterBase;
+				if(!character.firstGuy) Destroy(skeleton.gameObject,10);
 				randChar.enabled = false;
 				if(!died && PlayerPrefs.GetInt("coinsLeft")<100) PlayerPrefs.SetInt("coinsLeft",PlayerPrefs.GetInt("coinsLeft")+1);
 				died = true;
 				PlayerPrefs.SetInt("enemiesKilled",PlayerPrefs.GetInt("enemiesKilled")+1);
 				// The coin appears 0.4 above the body and is destroyed after 3 s.
-				var goldbobAnimCoin = (Instantiate(goldCoinAnim, transform.position + new Vector3(0,0.4f,0), Quaternion.identity) as Transform).transform;
-				Destroy(goldbobAnimCoin.gameObject,3);
+				var coin = (Instantiate(goldCoinAnim, transform.position + new Vector3(0,0.4f,0), Quaternion.identity) as Transform).transform;
+				Destroy(coin.gameObject,3);
 			}
 		}
 	  }

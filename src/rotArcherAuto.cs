@@ -57,7 +57,7 @@ public class rotArcherAuto : MonoBehaviour
     void LateUpdate()
     {
         float dist = 0;
-        float closed;
+        float closestDist;
         
         // damage above 9 marks the archer dead; for 2 seconds it sinks 0.42 units per second, then
         // it stays put until the Destroy scheduled at death fires.
@@ -90,7 +90,7 @@ public class rotArcherAuto : MonoBehaviour
             }
         }
 
-        closed = 10000000000.0f;
+        closestDist = 10000000000.0f;
         if (Time.time > lastUpdate + 5)
         {
             int idx;
@@ -120,17 +120,17 @@ public class rotArcherAuto : MonoBehaviour
                 {
                     dist = (transform.position - enemies[idx].position).magnitude;
                 }
-                if (dist < closed)
+                if (dist < closestDist)
                 {
-                    closed = dist;
+                    closestDist = dist;
                     closest = idx;
                 }
             }
             lastUpdate = Time.time;
         }
 
-        // closed is recomputed every frame, though closest only changes on the 5 second refresh,
-        // so the death check tracks enemies that move in between; a slot whose enemy was
+        // closestDist is recomputed every frame, though closest only changes on the 5 second
+        // refresh, so the death check tracks enemies that move in between; a slot whose enemy was
         // destroyed since the refresh is passed over.
         for (int idx = 0; idx < enemies.Length; idx++)
         {
@@ -138,13 +138,13 @@ public class rotArcherAuto : MonoBehaviour
             {
                 dist = (transform.position - enemies[idx].position).magnitude;
             }
-            if (!enemies[idx] || dist >= closed) continue;
-            closed = dist;
+            if (!enemies[idx] || dist >= closestDist) continue;
+            closestDist = dist;
         }
 
         // This branch sets damage to 10, so the damage check stops LateUpdate before it can run
         // again, and the kill counter rises once per death.
-        if (closed < 2)
+        if (closestDist < 2)
         {
             avatar.SetFloat("Damage", (float)10);
             Destroy(gameObject, 11);
@@ -179,12 +179,12 @@ public class rotArcherAuto : MonoBehaviour
         {
             // The hidden arrow in the hand is cloned and its script enabled, so the copy flies
             // while the template stays as the reusable display model.
-            GameObject aBug = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)aBug.GetComponent(typeof(MonoBehaviour));
+            GameObject arrow = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
+            MonoBehaviour thisScript = (MonoBehaviour)arrow.GetComponent(typeof(MonoBehaviour));
             thisScript.enabled = true;
 
             PlayerPrefs.SetInt("arrows", PlayerPrefs.GetInt("arrows") + 1);
-            Destroy(aBug,10);
+            Destroy(arrow,10);
             arrowRen.renderer.enabled = false;
             shootMusic.Play();
         }

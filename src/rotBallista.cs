@@ -27,34 +27,34 @@ public class rotBallista : MonoBehaviour
     void LateUpdate()
     {
         Vector3 p = cam.WorldToScreenPoint(transform.position);
-        Vector2 camPos;
-        camPos.x = p.x;
-        camPos.y = p.y;
-        Vector2 mods = Vector2.zero;
+        Vector2 pos2D;
+        pos2D.x = p.x;
+        pos2D.y = p.y;
+        Vector2 dir2D = Vector2.zero;
         Vector2 deltMouse = Vector2.zero;
         hdown = false;
         if (Input.touchCount > 0)
         {
-            Touch aBug = Input.GetTouch(0);
-            if (aBug.phase == TouchPhase.Moved)
+            Touch touch = Input.GetTouch(0);
+            if (touch.phase == TouchPhase.Moved)
             {
                 deltMouse = 0.2f * Input.GetTouch(0).deltaPosition;
             }
-            mods = aBug.position - camPos;
+            dir2D = touch.position - pos2D;
             hdown = true;
         }
         else
         {
             if (Input.GetMouseButton(0))
             {
-                mods = (Vector2)(Input.mousePosition - (Vector3)camPos);
+                dir2D = (Vector2)(Input.mousePosition - (Vector3)pos2D);
                 deltMouse = (Vector2)(0.3f * (Input.mousePosition - (Vector3)mousePosLast));
                 hdown = true;
             }
             mousePosLast = Input.mousePosition;
         }
 
-        float rr = mods.magnitude;
+        float dist = dir2D.magnitude;
         if (!hdown)
         {
             down = false;
@@ -62,7 +62,7 @@ public class rotBallista : MonoBehaviour
         if (hdown || down)
         {
             // Same grab rule as the archer: start within rad, then keep control until release.
-            if (rr < rad || down)
+            if (dist < rad || down)
             {
                 down = true;
                 absEuler.y += deltMouse.x;

@@ -35,7 +35,7 @@ public class rotBallistaAuto : MonoBehaviour
     void LateUpdate()
     {
         int idx;
-        float closed;
+        float closestDist;
         // Idle Speed is held for a randomized 3 to 5 seconds, so defenders do not all start in
         // step.
         if (Time.time >= startTime + 3)
@@ -64,7 +64,7 @@ public class rotBallistaAuto : MonoBehaviour
                 enemies[idx] = enemy.transform;
                 idx++;
             }
-            closed = 10000000000.0f;
+            closestDist = 10000000000.0f;
             closest = 0;
             for (idx = 0; idx < enemies.Length; idx++)
             {
@@ -75,9 +75,9 @@ public class rotBallistaAuto : MonoBehaviour
                 {
                     continue;
                 }
-                if (dist < closed)
+                if (dist < closestDist)
                 {
-                    closed = dist;
+                    closestDist = dist;
                     closest = idx;
                 }
             }
@@ -100,10 +100,10 @@ public class rotBallistaAuto : MonoBehaviour
         // One bolt is spawned per entry into the shot state.
         if (isShot && !lastShot)
         {
-            GameObject aBug = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)aBug.GetComponent(typeof(MonoBehaviour));
+            GameObject bolt = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
+            MonoBehaviour thisScript = (MonoBehaviour)bolt.GetComponent(typeof(MonoBehaviour));
             thisScript.enabled = true;
-            Destroy(aBug,10);
+            Destroy(bolt,10);
             arrowRen.renderer.enabled = false;
 
         }

@@ -65,15 +65,15 @@ public class rotCatapultAuto : MonoBehaviour
                 enemies[idx] = enemy.transform;
                 idx++;
             }
-            float closed;
-            closed = 10000000000.0f;
+            float closestDist;
+            closestDist = 10000000000.0f;
             closest = -1;
             for (idx = 0; idx < enemies.Length; idx++)
             {
                 float dist = (transform.position - enemies[idx].position).magnitude;
-                if (dist < closed)
+                if (dist < closestDist)
                 {
-                    closed = dist;
+                    closestDist = dist;
                     closest = idx;
                 }
             }
@@ -115,13 +115,13 @@ public class rotCatapultAuto : MonoBehaviour
             lastShotTime = 10000000000.0f;
             // The rock is spawned from a separate prefab, placed at the hand-held rock, and faces
             // the catapult's heading.
-            GameObject aBug = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)aBug.GetComponent(typeof(MonoBehaviour));
+            GameObject rock = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
+            MonoBehaviour thisScript = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
             thisScript.enabled = true;
 
             PlayerPrefs.SetInt("rocks", PlayerPrefs.GetInt("rocks") + 1);
 
-            Destroy(aBug, 12);
+            Destroy(rock, 12);
             rockRen.renderer.enabled = false;
         }
             lastShot = isAiming;

@@ -53,8 +53,8 @@ public class rotWarriorAuto : MonoBehaviour
         // only once.
         if (damage > 10)
         {
-            wallItem thisW = (wallItem)GetComponent(typeof(wallItem));
-            thisW.enabled = false;
+            wallItem item = (wallItem)GetComponent(typeof(wallItem));
+            item.enabled = false;
             this.enabled = false;
             Destroy(gameObject, 10);
             return;

@@ -69,11 +69,11 @@ public class slowMover : MonoBehaviour
 			else
             {
                 lastShotTime = 10000000000.0f;
-                GameObject aBug = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
-                MonoBehaviour thisScript = (MonoBehaviour)aBug.GetComponent(typeof(MonoBehaviour));
+                GameObject rock = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
+                MonoBehaviour thisScript = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
                 thisScript.enabled = true;
 
-                Destroy(aBug, 12);
+                Destroy(rock, 12);
                 rockRen.renderer.enabled = false;
             }
                 lastShot = isAiming;
