@@ -247,7 +247,7 @@ public class MyCamera : MonoBehaviour {
 			{
 				targetPosition = new Vector3(-2.0f, 0.0f, -50);
 				angle = -3.14f/2;
-				angleStart = (float)angle;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 0;
 			}
@@ -255,8 +255,8 @@ public class MyCamera : MonoBehaviour {
 			if (GUI.Button(new Rect(Screen.width/2 + 50,Screen.height/2 - 150,200,80),"Back", styleMedCen)) 
 			{
 				targetPosition = new Vector3(0.0f, 0.0f, 60.0f);
-				angle =  (float)(Mathf.PI/2.0f);
-				angleStart = (float)angle;
+				angle =  Mathf.PI/2.0f;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 0;
 			}
@@ -265,7 +265,7 @@ public class MyCamera : MonoBehaviour {
 			{
 				targetPosition = new Vector3(-60.0f, 0.0f, 0.0f);
 				angle = Mathf.PI;
-				angleStart = (float)angle;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 0;
 			}
@@ -273,8 +273,8 @@ public class MyCamera : MonoBehaviour {
 			if (GUI.Button(new Rect(Screen.width/2 + 50,Screen.height/2 - 75,200,80),"Right", styleMedCen)) 
 			{
 				targetPosition = new Vector3(80.0f, 0.0f, 0.0f);
-				angle =  (float)(0.0f);
-				angleStart = (float)angle;
+				angle =  0.0f;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 0;
 			}
@@ -283,7 +283,7 @@ public class MyCamera : MonoBehaviour {
 			{
 				targetPosition = new Vector3(20.0f, 0.0f,0);
 				angle = Mathf.PI;
-				angleStart = (float)angle;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 1;
 			}
@@ -292,7 +292,7 @@ public class MyCamera : MonoBehaviour {
 			{
 				targetPosition = new Vector3(20.0f, 0.0f,0);
 				angle = Mathf.PI;
-				angleStart = (float)angle;
+				angleStart = angle;
 				height = 20;
 				enemyCam = 2;
 			}
@@ -300,8 +300,8 @@ public class MyCamera : MonoBehaviour {
 			if (GUI.Button(new Rect(Screen.width/2 - 100,Screen.height/2 + 150,200,80),"Top", styleMedCen)) 
 			{
 				targetPosition = new Vector3(0.0f, 0.0f,0);
-				angle = (float)(-Mathf.PI/2.0f);
-				angleStart = (float)angle;
+				angle = -Mathf.PI/2.0f;
+				angleStart = angle;
 				height = 90;
 				enemyCam = 0;
 			}
@@ -497,7 +497,7 @@ public class MyCamera : MonoBehaviour {
 					// buy a wall item
 					int w = (int)(wallItems[n].width/2*sc);
 					if (coinsLeft >= coinCost[n])
-					if (GUI.Button( new Rect((int)(rx),Screen.height -128*sc ,w,128*sc)," ",style)) 
+					if (GUI.Button( new Rect(rx,Screen.height -128*sc ,w,128*sc)," ",style)) 
 					{
 						
 						float distance = Mathf.Infinity;
@@ -541,9 +541,9 @@ public class MyCamera : MonoBehaviour {
 					}
 				
 					if (coinsLeft >= coinCost[n]) 
-					GUI.Label( new Rect((int)(rx),Screen.height -128*sc-3,w,128*sc),wallItems[n],style);
+					GUI.Label( new Rect(rx,Screen.height -128*sc-3,w,128*sc),wallItems[n],style);
 					else
-					GUI.Label( new Rect((int)(rx),Screen.height -128*sc-3,w,128*sc),wallItems[n],styleGrey);
+					GUI.Label( new Rect(rx,Screen.height -128*sc-3,w,128*sc),wallItems[n],styleGrey);
 				
 					GUI.Label ( new Rect(rx + w/2 - 16*sc,Screen.height-8 - 32*sc,32*sc,32*sc),"" + coinCost[n],styleSmall);
 					if (coinsLeft < coinCost[n])
@@ -683,7 +683,7 @@ public class MyCamera : MonoBehaviour {
 				// finger-to-finger direction is stored in both angle0 and anglet, so the rotation
 				// starts at zero.
 				var tp = Input.GetTouch(1).position - Input.GetTouch(0).position;
-				angleStart = (float)angle;
+				angleStart = angle;
 				angle0 = Mathf.Atan2(tp.y,tp.x);
             	anglet =  angle0;	
 				

@@ -84,7 +84,7 @@ public class matchPosRot3 : MonoBehaviour {
 				died = true;
 				PlayerPrefs.SetInt("enemiesKilled",PlayerPrefs.GetInt("enemiesKilled")+1);
 				// The coin appears 0.4 above the body and is destroyed after 3 s.
-				var coin = (Instantiate(goldCoinAnim, transform.position + new Vector3(0,0.4f,0), Quaternion.identity) as Transform).transform;
+				var coin = Instantiate(goldCoinAnim, transform.position + new Vector3(0,0.4f,0), Quaternion.identity) as Transform;
 				Destroy(coin.gameObject,3);
 			}
 		}

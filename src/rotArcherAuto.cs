@@ -79,10 +79,10 @@ public class rotArcherAuto : MonoBehaviour
         }
         else
         {
-            avatar.SetFloat("Speed", (float)0, 0.1f, Time.deltaTime);
+            avatar.SetFloat("Speed", 0, 0.1f, Time.deltaTime);
             if (Time.time >= startTime + 3)
             {
-                avatar.SetFloat("Speed", (float)-1, 0.1f, Time.deltaTime);
+                avatar.SetFloat("Speed", -1, 0.1f, Time.deltaTime);
             }
             else
             {
@@ -146,7 +146,7 @@ public class rotArcherAuto : MonoBehaviour
         // again, and the kill counter rises once per death.
         if (closestDist < 2)
         {
-            avatar.SetFloat("Damage", (float)10);
+            avatar.SetFloat("Damage", 10);
             Destroy(gameObject, 11);
             damage = 10;
             diedTime = Time.time;

@@ -47,8 +47,8 @@ public class rotBallista : MonoBehaviour
         {
             if (Input.GetMouseButton(0))
             {
-                dir2D = (Vector2)(Input.mousePosition - (Vector3)pos2D);
-                deltMouse = (Vector2)(0.3f * (Input.mousePosition - (Vector3)mousePosLast));
+                dir2D = Input.mousePosition - (Vector3)pos2D;
+                deltMouse = 0.3f * (Input.mousePosition - (Vector3)mousePosLast);
                 hdown = true;
             }
             mousePosLast = Input.mousePosition;

@@ -44,11 +44,11 @@ public class rotCatapultAuto : MonoBehaviour
         }
         else
         {
-            avatar.SetFloat("Speed", (float)0, 0.1f, Time.deltaTime);
+            avatar.SetFloat("Speed", 0, 0.1f, Time.deltaTime);
             return;
         }
 
-        avatar.SetFloat("Speed", (float)1, 0.1f, Time.deltaTime);
+        avatar.SetFloat("Speed", 1, 0.1f, Time.deltaTime);
 
         if (Time.time > lastUpdate + 5)
         {
@@ -83,7 +83,7 @@ public class rotCatapultAuto : MonoBehaviour
         // the next refresh.
         if (closest < 0 || !enemies[closest])
         {
-            avatar.SetFloat("Speed", (float)0, 0.1f, Time.deltaTime);
+            avatar.SetFloat("Speed", 0, 0.1f, Time.deltaTime);
             return;
         }
 

@@ -34,7 +34,7 @@ public class slowMover : MonoBehaviour
         if (seige) PlayerPrefs.SetInt("SeigeDone", 0);
         avatar = (Animator)GetComponent(typeof(Animator));
         controller = (CharacterController)GetComponent(typeof(CharacterController));
-        avatar.SetFloat("Speed", (float)1, 0.1f, Time.deltaTime);
+        avatar.SetFloat("Speed", 1, 0.1f, Time.deltaTime);
         for (int idx = 0; idx < path.Length; idx++)
         {
             // Each waypoint object prefix0, prefix1 and so on must exist; path's length in the
@@ -88,7 +88,7 @@ public class slowMover : MonoBehaviour
             if (onIdx >= path.Length)
             {
                 doneMoving = true;
-                avatar.SetFloat("Speed", (float)0, 0.001f, Time.deltaTime);
+                avatar.SetFloat("Speed", 0, 0.001f, Time.deltaTime);
                 if (seige) PlayerPrefs.SetInt("SeigeDone", 1);
                 return;
             }
