@@ -115,12 +115,10 @@ public class MyCamera : MonoBehaviour {
 		coinCost[6] = 1;   // crossbow
 		
 		// Each path point is found by the name prefix followed by its index, e.g. "P0", "P1". A
-		// missing object makes Find return null and the next line throws.
+		// missing object makes Find return null and the assignment throws.
 		for (var i = 0; i < path.Length;i++)
 		{
-			var o = GameObject.Find (prefix + i);
-			var t = o.transform;
-			path[i]= t;
+			path[i]= GameObject.Find (prefix + i).transform;
 		}
 		
 		targetPosition = new Vector3(-2.0f, 0.0f, -50);
@@ -144,38 +142,20 @@ public class MyCamera : MonoBehaviour {
 			sc = 1.2f;
 			if (Screen.width >= 1800) sc = 1.5f;
 			
-			float w = guiTextureScore.pixelInset.width*sc;
 			Rect r = guiTextureScore.pixelInset;
-			r.width = w; guiTextureScore.pixelInset = r;
-			
-			float h = guiTextureScore.pixelInset.height*sc;
-			r = guiTextureScore.pixelInset;
-			r.height = h; guiTextureScore.pixelInset = r;
-			
-			float rx = -9;
-			r = guiTextureScore.pixelInset;
-			r.y = rx; guiTextureScore.pixelInset = r;
-			
-			float ry = 1;
-			r = guiTextureScore.pixelInset;
-			r.x = ry; guiTextureScore.pixelInset = r;
+			r.width *= sc;
+			r.height *= sc;
+			r.y = -9;
+			r.x = 1;
+			guiTextureScore.pixelInset = r;
 				
 				
-			w = guiTextureDrag.pixelInset.width*sc;
 			r = guiTextureDrag.pixelInset;
-			r.width = w; guiTextureDrag.pixelInset = r;
-			
-			h = guiTextureDrag.pixelInset.height*sc;
-			r = guiTextureDrag.pixelInset;
-			r.height = h; guiTextureDrag.pixelInset = r;
-			
-			rx = -9;
-			r = guiTextureDrag.pixelInset;
-			r.y = rx; guiTextureDrag.pixelInset = r;
-			
-			ry = guiTextureDrag.pixelInset.x*sc;
-			r = guiTextureDrag.pixelInset;
-			r.x = ry; guiTextureDrag.pixelInset = r;
+			r.width *= sc;
+			r.height *= sc;
+			r.y = -9;
+			r.x *= sc;
+			guiTextureDrag.pixelInset = r;
 			
 			
 			if (Screen.width >= 1800)
@@ -184,51 +164,29 @@ public class MyCamera : MonoBehaviour {
 				styleMedCenRegular = styleMedCenRegular2x;
 			}
 			
-			w = guiCastleIcon.pixelInset.width*sc;
 			r = guiCastleIcon.pixelInset;
-			r.width = w; guiCastleIcon.pixelInset = r;
-			
-			h = guiCastleIcon.pixelInset.height*sc;
-			r = guiCastleIcon.pixelInset;
-			r.height = h; guiCastleIcon.pixelInset = r;
-			
-			
-			rx = guiCastleIcon.pixelInset.x*sc;  
-			r = guiCastleIcon.pixelInset;
-			r.x = rx; guiCastleIcon.pixelInset = r;
-			
-			ry = guiCastleIcon.pixelInset.y*sc;
-			r = guiCastleIcon.pixelInset;
-			r.y = ry; guiCastleIcon.pixelInset = r;
+			r.width *= sc;
+			r.height *= sc;
+			r.x *= sc;
+			r.y *= sc;
+			guiCastleIcon.pixelInset = r;
 			
 			
-			
-			w = guiCameraIcon.pixelInset.width*sc;
 			r = guiCameraIcon.pixelInset;
-			r.width = w; guiCameraIcon.pixelInset = r;
-			
-			h = guiCameraIcon.pixelInset.height*sc;
-			r = guiCameraIcon.pixelInset;
-			r.height = h; guiCameraIcon.pixelInset = r;
-			
-			
-			rx = guiCameraIcon.pixelInset.x*sc; 
-			r = guiCameraIcon.pixelInset;
-			r.x = rx; guiCameraIcon.pixelInset = r;
-			
-			ry = guiCameraIcon.pixelInset.y*sc;
-			r = guiCameraIcon.pixelInset;
-			r.y = ry; guiCameraIcon.pixelInset = r;
-			
+			r.width *= sc;
+			r.height *= sc;
+			r.x *= sc;
+			r.y *= sc;
+			guiCameraIcon.pixelInset = r;
 			
 			
 		}
 		else{
 			// On narrower screens the drag icon is moved 100 pixels right, matching the +100
 			// applied to the shop row in OnGUI.
-			float ry = guiTextureDrag.pixelInset.x + 100;
 			Rect r = guiTextureDrag.pixelInset;
-			r.x = ry; guiTextureDrag.pixelInset = r;
+			r.x += 100;
+			guiTextureDrag.pixelInset = r;
 		
 		}
 	
@@ -522,10 +480,9 @@ public class MyCamera : MonoBehaviour {
 								
 								// The new item's yaw is the camera yaw plus 180 degrees, so it
 								// faces back toward the camera.
-								var ang2 = this.transform.rotation.eulerAngles.y+180;
 								var rot = inst.rotation;
 								var euler = rot.eulerAngles;
-								euler.y = ang2;
+								euler.y = this.transform.rotation.eulerAngles.y+180;
 								rot.eulerAngles = euler;
 								inst.rotation = rot;
 								

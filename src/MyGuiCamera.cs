@@ -108,8 +108,6 @@ public class MyGuiCamera : MonoBehaviour {
 		for(int i=0; i < startColliders.Length; i++) {
 			Vector3 colliderPos = startColliders[i].transform.position;
 			colliderPos.z = colliderPos.z - 0.4f;
-			startColliders[i].transform.position = colliderPos;
-			colliderPos = startColliders[i].transform.position;
 			colliderPos.y = colliderPos.y + 1.6f;
 			startColliders[i].transform.position = colliderPos;
 		}

@@ -69,10 +69,9 @@ public class rotArcherAuto : MonoBehaviour
             }
             else
             {
-                float y = transform.position.y - 0.42f *  Time.deltaTime;
                 Vector3 np;
                 np = transform.position;
-                np.y = y;
+                np.y -= 0.42f *  Time.deltaTime;
                 transform.position = np;
             }
             return;

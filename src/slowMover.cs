@@ -39,9 +39,7 @@ public class slowMover : MonoBehaviour
         {
             // Each waypoint object prefix0, prefix1 and so on must exist; path's length in the
             // inspector sets how many are looked up.
-            GameObject objj = (GameObject)GameObject.Find(prefix + idx);
-            Transform pos = objj.transform;
-            path[idx] = pos;
+            path[idx] = GameObject.Find(prefix + idx).transform;
         }
         if (rockPrefab) rockRen.renderer.enabled = false;
     }
