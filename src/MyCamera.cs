@@ -703,9 +703,9 @@ public class MyCamera : MonoBehaviour {
 				
 			if (Input.GetMouseButton(1)) 
 			{
-				// Right drag turns the view 0.0174532924 radians, one degree, per pixel of
+				// Right drag turns the view one degree per pixel of
 				// horizontal movement.
-				angleStart += 0.0174532924f*(Input.mousePosition.x - mousePosLast.x);
+				angleStart += Mathf.Deg2Rad*(Input.mousePosition.x - mousePosLast.x);
 				hdown = true;
 			}
 	 	 	 else
