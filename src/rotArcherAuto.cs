@@ -98,15 +98,15 @@ public class rotArcherAuto : MonoBehaviour
             // the same enabled test.
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
             {
-                MonoBehaviour thisScript = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
-                if (thisScript && thisScript.enabled) idx++;
+                MonoBehaviour script = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
+                if (script && script.enabled) idx++;
             }
             enemies = new Transform[idx];
             idx = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
             {
-                MonoBehaviour thisScript = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
-                if (thisScript && thisScript.enabled)
+                MonoBehaviour script = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
+                if (script && script.enabled)
                 {
                     enemies[idx] = enemy.transform;
                     idx++;
@@ -179,8 +179,8 @@ public class rotArcherAuto : MonoBehaviour
             // The hidden arrow in the hand is cloned and its script enabled, so the copy flies
             // while the template stays as the reusable display model.
             GameObject arrow = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)arrow.GetComponent(typeof(MonoBehaviour));
-            thisScript.enabled = true;
+            MonoBehaviour script = (MonoBehaviour)arrow.GetComponent(typeof(MonoBehaviour));
+            script.enabled = true;
 
             PlayerPrefs.SetInt("arrows", PlayerPrefs.GetInt("arrows") + 1);
             Destroy(arrow,10);

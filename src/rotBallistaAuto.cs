@@ -101,8 +101,8 @@ public class rotBallistaAuto : MonoBehaviour
         if (isShot && !lastShot)
         {
             GameObject bolt = (GameObject)Instantiate(arrowRen.gameObject,arrowRen.gameObject.transform.position,arrowRen.gameObject.transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)bolt.GetComponent(typeof(MonoBehaviour));
-            thisScript.enabled = true;
+            MonoBehaviour script = (MonoBehaviour)bolt.GetComponent(typeof(MonoBehaviour));
+            script.enabled = true;
             Destroy(bolt,10);
             arrowRen.renderer.enabled = false;
 

@@ -97,14 +97,14 @@ public class rotCatapultAuto : MonoBehaviour
         {
             rockRen.renderer.enabled = true;
         }
-        bool isAiming = avatar.GetCurrentAnimatorStateInfo(0).IsName("Catapult_shot");
+        bool isShot = avatar.GetCurrentAnimatorStateInfo(0).IsName("Catapult_shot");
         // On entering the shot state the time is noted, and the rock is released delay seconds
         // later, 0.15 by default, to match the throwing arm.
-        if (isAiming && !lastShot)
+        if (isShot && !lastShot)
 		{
             lastShotTime = Time.time;
 		}
-		if (isAiming)
+		if (isShot)
 		if (Time.time <= lastShotTime + delay)
 		{            
 		}
@@ -116,15 +116,15 @@ public class rotCatapultAuto : MonoBehaviour
             // The rock is spawned from a separate prefab, placed at the hand-held rock, and faces
             // the catapult's heading.
             GameObject rock = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
-            MonoBehaviour thisScript = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
-            thisScript.enabled = true;
+            MonoBehaviour script = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
+            script.enabled = true;
 
             PlayerPrefs.SetInt("rocks", PlayerPrefs.GetInt("rocks") + 1);
 
             Destroy(rock, 12);
             rockRen.renderer.enabled = false;
         }
-            lastShot = isAiming;
+            lastShot = isShot;
 
     }
 }

@@ -66,15 +66,15 @@ public class rotWarriorAuto : MonoBehaviour
             idx = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
             {
-                MonoBehaviour thisScript = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
-                if (thisScript.enabled) idx++;
+                MonoBehaviour script = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
+                if (script.enabled) idx++;
             }
             enemies = new Transform[idx];
             idx = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
             {
-                MonoBehaviour thisScript = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
-                if (thisScript.enabled)
+                MonoBehaviour script = (MonoBehaviour)enemy.GetComponent(typeof(MonoBehaviour));
+                if (script.enabled)
                 {
                     enemies[idx] = enemy.transform;
                     idx++;

@@ -55,12 +55,12 @@ public class slowMover : MonoBehaviour
             {
                 rockRen.renderer.enabled = true;
             }
-            bool isAiming = avatar.GetCurrentAnimatorStateInfo(0).IsName("Catapult_shot");
-            if (isAiming && !lastShot)
+            bool isShot = avatar.GetCurrentAnimatorStateInfo(0).IsName("Catapult_shot");
+            if (isShot && !lastShot)
 			{
 				lastShotTime = Time.time;
 			}
-			if (isAiming)
+			if (isShot)
 			if (Time.time <= lastShotTime + delay)
 			{            
 			}
@@ -68,13 +68,13 @@ public class slowMover : MonoBehaviour
             {
                 lastShotTime = 10000000000.0f;
                 GameObject rock = (GameObject)Instantiate(rockPrefab.gameObject, rockRen.gameObject.transform.position, transform.rotation);
-                MonoBehaviour thisScript = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
-                thisScript.enabled = true;
+                MonoBehaviour script = (MonoBehaviour)rock.GetComponent(typeof(MonoBehaviour));
+                script.enabled = true;
 
                 Destroy(rock, 12);
                 rockRen.renderer.enabled = false;
             }
-                lastShot = isAiming;
+                lastShot = isShot;
         }
         if (doneMoving) return;
         Vector3 delta = path[onIdx].position - transform.position;
