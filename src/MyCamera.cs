@@ -703,8 +703,7 @@ public class MyCamera : MonoBehaviour {
 				
 			if (Input.GetMouseButton(1)) 
 			{
-				// Right drag turns the view one degree per pixel of
-				// horizontal movement.
+				// Right drag turns the view one degree per pixel of horizontal movement.
 				angleStart += Mathf.Deg2Rad*(Input.mousePosition.x - mousePosLast.x);
 				hdown = true;
 			}
